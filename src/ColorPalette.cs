@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class ColorPalette : ScriptableObject
+{
+	public Color[] colors;
+}
