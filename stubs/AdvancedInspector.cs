@@ -1,16 +1,10 @@
-// Stand-in for AdvancedInspector: the attributes and interface that src/ names, marks only (the editor's inspector reads them).
+// Stand-in for AdvancedInspector: marks only; the editor's inspector reads them.
 using System;
 
 namespace AdvancedInspector {
 	public class FieldAttribute : Attribute { }
 	public interface IListAttribute { }
 	public class Inspect : Attribute { }
-
-	public class Group : Attribute {
-		public Group(string name) { }
-	}
-
-	public class Expandable : Attribute {
-		public Expandable(bool expandable) { }
-	}
+	public class Group : Attribute { public Group(string name) { } }
+	public class Expandable : Attribute { public Expandable(bool expandable) { } }
 }

@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): tweens and sequences that the engine stand-in advances every frame.
+// Stand-in for DOTween: tweens and sequences that the engine stand-in advances every frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,24 +20,19 @@ namespace DG.Tweening {
 		internal Func<Action<float>> begin;
 		Action<float> set;
 
-		public Tween SetEase(Ease ease) { this.ease = ease; return this; }
-		public Tween SetLoops(int loops, LoopType loopType = LoopType.Restart) { this.loops = loops; this.loopType = loopType; return this; }
+		public Tween SetEase(Ease type) { ease = type; return this; }
+		public Tween SetLoops(int count, LoopType type = LoopType.Restart) { loops = count; loopType = type; return this; }
 		public void Kill(bool complete = false) => killed = true;
 
-		internal virtual bool Dead => killed || target != null && target.destroyed;
-		internal virtual float Length => duration;
-
-		internal virtual void Play(int loop, float p) {
-			set ??= begin();
-			set((loopType == LoopType.Incremental ? loop : 0) + (ease == Ease.InSine ? 1 - MathF.Cos(p * MathF.PI / 2) : ease == Ease.OutSine ? MathF.Sin(p * MathF.PI / 2) : p));
-		}
+		internal bool Dead => killed || target != null && target.destroyed;
 
 		internal bool Goto(float t) {
-			float length = Length;
-			int loop = length > 0 ? (int)(t / length) : loops;
+			int loop = duration > 0 ? (int)(t / duration) : loops;
 			bool done = loops >= 0 && loop >= loops;
 			if (done) loop = loops - 1;
-			Play(loop, done ? 1 : t / length - loop);
+			float p = done ? 1 : t / duration - loop;
+			set ??= begin();
+			set((loopType == LoopType.Incremental ? loop : 0) + (ease == Ease.InSine ? 1 - MathF.Cos(p * MathF.PI / 2) : ease == Ease.OutSine ? MathF.Sin(p * MathF.PI / 2) : p));
 			return done;
 		}
 	}
@@ -45,36 +40,31 @@ namespace DG.Tweening {
 	public class Sequence : Tween {
 		List<(float at, Tween tween)> items = new();
 
-		internal override bool Dead => killed || items.All(i => i.tween.Dead);
-		internal override float Length => items.Aggregate(0f, (m, i) => Math.Max(m, i.at + i.tween.Length * i.tween.loops));
-
-		internal override void Play(int loop, float p) {
+		internal Sequence() => begin = () => k => {
 			foreach (var (at, tween) in items.OrderBy(i => i.at))
-				if (p * Length >= at) tween.Goto(p * Length - at);
-		}
+				if (k * duration >= at) tween.Goto(k * duration - at);
+		};
 
 		public Sequence Insert(float at, Tween tween) {
 			DOTween.running.Remove(tween);
 			items.Add((at, tween));
+			target ??= tween.target;
+			duration = Math.Max(duration, at + tween.duration * tween.loops);
 			return this;
 		}
 
-		public Sequence Append(Tween tween) => Insert(Length, tween);
+		public Sequence Append(Tween tween) => Insert(duration, tween);
 	}
 
 	public static class DOTween {
 		internal static List<Tween> running = new();
 
-		public static Sequence Sequence() {
-			var s = new Sequence();
-			running.Add(s);
-			return s;
-		}
+		public static Sequence Sequence() => Add(new Sequence());
+		internal static Tween To(UnityEngine.Object target, float duration, Func<Action<float>> begin) => Add(new Tween { target = target, duration = duration, begin = begin });
 
-		internal static Tween To(UnityEngine.Object target, float duration, Func<Action<float>> begin) {
-			var t = new Tween { target = target, duration = duration, begin = begin };
-			running.Add(t);
-			return t;
+		static T Add<T>(T tween) where T : Tween {
+			running.Add(tween);
+			return tween;
 		}
 
 		internal static void Update() {
@@ -84,17 +74,16 @@ namespace DG.Tweening {
 	}
 
 	public static class ShortcutExtensions {
-		static float L(float a, float b, float k) => a + (b - a) * k;
-
-		public static Tween DOScaleX(this Transform t, float x, float duration) => DOTween.To(t, duration, () => {
-			var s = t.localScale;
-			return k => t.localScale = new Vector3(L(s.x, x, k), s.y, s.z);
+		static Tween To(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float end) => DOTween.To(target, duration, () => {
+			var start = get();
+			return k => set(start + (end - start) * k);
 		});
 
-		public static Tween DOMoveY(this Transform t, float y, float duration) => DOTween.To(t, duration, () => {
-			var p = t.position;
-			return k => t.position = new Vector3(p.x, L(p.y, y, k), p.z);
-		});
+		public static Tween DOScaleX(this Transform t, float x, float duration) => To(t, duration, () => t.localScale.x, v => t.localScale = t.localScale with { x = v }, x);
+		public static Tween DOMoveY(this Transform t, float y, float duration) => To(t, duration, () => t.position.y, v => t.position = t.position with { y = v }, y);
+		public static Tween DOFade(this CanvasGroup g, float alpha, float duration) => To(g, duration, () => g.alpha, v => g.alpha = v, alpha);
+		public static Tween DOFade(this Material m, float alpha, float duration) => To(null, duration, () => m.color.a, v => m.color = m.color with { a = v }, alpha);
+		public static Tween DOFieldOfView(this Camera c, float fov, float duration) => To(c, duration, () => c.fieldOfView, v => c.fieldOfView = v, fov);
 
 		public static Tween DORotate(this Transform t, Vector3 angles, float duration, RotateMode mode) => DOTween.To(t, duration, () => {
 			var r = t.rotation;
@@ -103,22 +92,7 @@ namespace DG.Tweening {
 
 		public static Tween DOColor(this Graphic g, Color c, float duration) => DOTween.To(g, duration, () => {
 			var a = g.color;
-			return k => g.color = new Color(L(a.r, c.r, k), L(a.g, c.g, k), L(a.b, c.b, k), L(a.a, c.a, k));
-		});
-
-		public static Tween DOFade(this CanvasGroup g, float alpha, float duration) => DOTween.To(g, duration, () => {
-			var a = g.alpha;
-			return k => g.alpha = L(a, alpha, k);
-		});
-
-		public static Tween DOFade(this Material m, float alpha, float duration) => DOTween.To(null, duration, () => {
-			var c = m.color;
-			return k => m.color = new Color(c.r, c.g, c.b, L(c.a, alpha, k));
-		});
-
-		public static Tween DOFieldOfView(this Camera c, float fov, float duration) => DOTween.To(c, duration, () => {
-			var a = c.fieldOfView;
-			return k => c.fieldOfView = L(a, fov, k);
+			return k => g.color = new Color(a.r + (c.r - a.r) * k, a.g + (c.g - a.g) * k, a.b + (c.b - a.b) * k, a.a + (c.a - a.a) * k);
 		});
 	}
 }

@@ -1,11 +1,10 @@
-// Stand-in for the Unity engine (UnityEngine, .UI, .SceneManagement, .Analytics, .Serialization): objects, messages,
-// coroutines, sphere triggers and scenes run frame by frame for a host (the Player); nothing is drawn or heard.
+// Stand-in for the Unity engine: objects, messages, coroutines, triggers and scenes run frame by frame; nothing is drawn.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using N = System.Numerics;
+using M = System.Numerics.Matrix4x4;
 
 namespace UnityEngine {
 	public static class Engine {
@@ -22,7 +21,7 @@ namespace UnityEngine {
 
 		internal static void Wake(IEnumerable<GameObject> gs) {
 			foreach (var b in gs.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
-				if (!b.awoken) { b.awoken = true; b.Send("Awake"); }
+				b.Send("Awake");
 		}
 
 		internal static void Run(MonoBehaviour b, IEnumerator e) {
@@ -33,7 +32,8 @@ namespace UnityEngine {
 			if (o is GameObject g) {
 				foreach (var x in g.Tree.ToList()) { objects.Remove(x); x.destroyed = true; x.components.ForEach(c => c.destroyed = true); }
 				g.transform.parent?.children.Remove(g.transform);
-			} else if (o is Component c) {
+			} else {
+				var c = (Component)o;
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
 			}
@@ -72,7 +72,7 @@ namespace UnityEngine {
 			var map = new Dictionary<Object, Object>();
 			var copy = Copy(GameObject.Of(original), parent, map);
 			foreach (var c in map.Values.OfType<Component>())
-				foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				foreach (var f in c.GetType().GetFields())
 					if (f.GetValue(c) is Object o && map.TryGetValue(o, out var n)) f.SetValue(c, n);
 			Engine.Wake(copy.Tree);
 			return (T)map[original];
@@ -80,7 +80,6 @@ namespace UnityEngine {
 
 		static GameObject Copy(GameObject g, Transform parent, Dictionary<Object, Object> map) {
 			var c = new GameObject(g.name) { tag = g.tag };
-			c.SetActive(g.activeSelf);
 			Transform t = c.transform, o = g.transform;
 			t.localPosition = o.localPosition; t.localRotation = o.localRotation; t.localScale = o.localScale;
 			t.Attach(parent);
@@ -98,7 +97,7 @@ namespace UnityEngine {
 	public class GameObject : Object {
 		internal List<Component> components = new();
 		internal bool kept;
-		public string tag = "Untagged";
+		public string tag;
 		public Transform transform => (Transform)components[0];
 		public bool activeSelf { get; private set; } = true;
 		public bool activeInHierarchy => activeSelf && (transform.parent?.gameObject.activeInHierarchy ?? true);
@@ -137,16 +136,16 @@ namespace UnityEngine {
 		public Transform parent { get; private set; }
 		internal List<Transform> children = new();
 
-		public N.Matrix4x4 localToWorldMatrix => N.Matrix4x4.CreateScale(localScale) * N.Matrix4x4.CreateFromQuaternion(localRotation.q) * N.Matrix4x4.CreateTranslation(localPosition) * (parent?.localToWorldMatrix ?? N.Matrix4x4.Identity);
+		public M localToWorldMatrix => M.CreateScale(localScale) * M.CreateFromQuaternion(localRotation.q) * M.CreateTranslation(localPosition) * (parent?.localToWorldMatrix ?? M.Identity);
 
 		public Vector3 position {
 			get => localToWorldMatrix.Translation;
-			set { N.Matrix4x4.Invert(parent?.localToWorldMatrix ?? N.Matrix4x4.Identity, out var m); localPosition = N.Vector3.Transform(value, m); }
+			set { M.Invert(parent?.localToWorldMatrix ?? M.Identity, out var m); localPosition = N.Vector3.Transform(value, m); }
 		}
 
 		public Quaternion rotation {
 			get => parent == null ? localRotation : parent.rotation * localRotation;
-			set => localRotation = parent == null ? value : new Quaternion { q = N.Quaternion.Inverse(parent.rotation.q) * value.q };
+			set => localRotation = parent == null ? value : N.Quaternion.Inverse(parent.rotation.q) * value.q;
 		}
 
 		internal void Attach(Transform p) {
@@ -167,7 +166,7 @@ namespace UnityEngine {
 	}
 
 	public class MonoBehaviour : Behaviour {
-		internal bool awoken, started;
+		internal bool started;
 		internal object Send(string message, params object[] args) => GetType().GetMethod(message)?.Invoke(this, args);
 		public void StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
 	}
@@ -207,10 +206,12 @@ namespace UnityEngine {
 
 	public struct Quaternion {
 		internal N.Quaternion q;
-		public static Quaternion identity => new() { q = N.Quaternion.Identity };
-		public static Quaternion Euler(float x, float y, float z) => new() { q = N.Quaternion.CreateFromYawPitchRoll(y * MathF.PI / 180, x * MathF.PI / 180, z * MathF.PI / 180) };
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new() { q = N.Quaternion.Slerp(a.q, b.q, Math.Clamp(t, 0, 1)) };
-		public static Quaternion operator *(Quaternion a, Quaternion b) => new() { q = a.q * b.q };
+		public static implicit operator Quaternion(N.Quaternion q) => new() { q = q };
+		public static Quaternion identity => N.Quaternion.Identity;
+		const float Degree = MathF.PI / 180;
+		public static Quaternion Euler(float x, float y, float z) => N.Quaternion.CreateFromYawPitchRoll(y * Degree, x * Degree, z * Degree);
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => N.Quaternion.Slerp(a.q, b.q, Math.Clamp(t, 0, 1));
+		public static Quaternion operator *(Quaternion a, Quaternion b) => a.q * b.q;
 	}
 
 	public struct Color {
@@ -246,12 +247,7 @@ namespace UnityEngine {
 		public static int Range(int min, int max) => random.Next(min, max);
 		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
 
-		public static Vector3 onUnitSphere {
-			get {
-				float z = Range(-1f, 1f), angle = Range(0, 2 * MathF.PI), r = MathF.Sqrt(1 - z * z);
-				return new Vector3(r * MathF.Cos(angle), r * MathF.Sin(angle), z);
-			}
-		}
+		public static Vector3 onUnitSphere => new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)).normalized;
 	}
 
 	public static class PlayerPrefs {
@@ -268,7 +264,7 @@ namespace UnityEngine {
 
 	public static class Gizmos {
 		public static Color color;
-		public static N.Matrix4x4 matrix;
+		public static M matrix;
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
@@ -280,11 +276,7 @@ namespace UnityEngine {
 		Dictionary<string, Color> colors = new();
 		public Vector2 mainTextureOffset;
 
-		public Material(Material source = null) {
-			if (source == null) return;
-			colors = new(source.colors);
-			mainTextureOffset = source.mainTextureOffset;
-		}
+		public Material(Material source = null) => colors = new(source?.colors ?? colors);
 
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Color GetColor(string property) => colors.GetValueOrDefault(property);
@@ -302,13 +294,13 @@ namespace UnityEngine {
 	public class ParticleSystemRenderer : Renderer { }
 
 	public class ParticleSystem : Component {
-		public bool isPlaying { get; private set; }
+		public bool isPlaying;
 		public void Play() => isPlaying = true;
 		public void Stop() => isPlaying = false;
 	}
 
 	public class Camera : Behaviour {
-		public float fieldOfView = 60;
+		public float fieldOfView;
 		public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault();
 	}
 
@@ -324,10 +316,10 @@ namespace UnityEngine {
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public float volume = 1, maxDistance = 500, spatialBlend;
+		public float volume, maxDistance, spatialBlend;
 		public AudioRolloffMode rolloffMode;
 		public bool playOnAwake, loop;
-		public bool isPlaying { get; private set; }
+		public bool isPlaying;
 		public void Play() => isPlaying = true;
 	}
 }
@@ -345,17 +337,12 @@ namespace UnityEngine.UI {
 }
 
 namespace UnityEngine.SceneManagement {
-	public struct Scene {
-		public string name;
-		public int buildIndex;
-	}
-
 	public static class SceneManager {
 		public static List<(string name, Action build)> scenes = new();
-		static Scene active;
+		static (string name, int buildIndex) active;
 		static int? pending;
 		public static int sceneCountInBuildSettings => scenes.Count;
-		public static Scene GetActiveScene() => active;
+		public static (string name, int buildIndex) GetActiveScene() => active;
 		public static void LoadScene(int buildIndex) => pending = buildIndex;
 		public static void LoadScene(string sceneName) => pending = scenes.FindIndex(s => s.name == sceneName);
 
@@ -364,9 +351,9 @@ namespace UnityEngine.SceneManagement {
 			pending = null;
 			foreach (var g in Engine.objects.ToList())
 				if (!g.kept) Engine.Kill(g);
-			active = new Scene { name = scenes[i].name, buildIndex = i };
+			active = (scenes[i].name, i);
 			scenes[i].build();
-			Engine.Wake(Engine.objects);
+			Engine.Wake(Engine.objects.Where(g => !g.kept));
 			Time.levelLoaded = Time.time;
 			Console.WriteLine("scene: " + active.name);
 		}
