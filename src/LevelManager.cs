@@ -18,6 +18,11 @@ public class LevelManager : MonoBehaviour {
 		Instance = this;
     }
 
+	public void Start() {
+		PlayerPrefs.SetString(SceneManager.GetActiveScene().name, "unlocked");
+		AnalyticsManager.SendLevelStartedEvent(SceneManager.GetActiveScene().name);
+	}
+
 	public void Update () {
 		if (Input.GetKeyDown(KeyCode.F2)) {
 			GoToLevel(SceneManager.GetActiveScene().buildIndex, Color.white);

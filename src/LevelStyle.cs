@@ -45,10 +45,13 @@ public class LevelStyle : MonoBehaviour {
     }
 
     private void SetGridColor(Color value) {
+        inner.SetColor("_TintColor", value);
     }
 
     private void SetOuterGridColor(Color value)
     {
+        outer.SetColor("_TintColor", value);
+        particles.SetColor("_EmissionColor", value);
     }
 
 	public IEnumerator Start() {
