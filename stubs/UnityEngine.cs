@@ -32,8 +32,7 @@ namespace UnityEngine {
 			if (o is GameObject g) {
 				foreach (var x in g.Tree.ToList()) { objects.Remove(x); x.destroyed = true; x.components.ForEach(c => c.destroyed = true); }
 				g.transform.parent?.children.Remove(g.transform);
-			} else {
-				var c = (Component)o;
+			} else if (o is Component c) {
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
 			}
