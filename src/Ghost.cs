@@ -47,7 +47,7 @@ public class Ghost : MonoBehaviour {
 		float time = Time.time - startDelay;
 
 		Frame before = frames[0];
-		Frame after = frames[1];
+		Frame after = frames[frames.Count - 1];
 		foreach (Frame frame in frames) {
 			if (frame.time > before.time && frame.time < time ) {
 				before = frame;

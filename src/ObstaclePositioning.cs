@@ -27,7 +27,7 @@ public class ObstaclePositioning : MonoBehaviour {
 		
 		if (spin) {
 			Vector3 axis = Random.onUnitSphere * Random.Range(minSpinSpeed, maxSpinSpeed);
-			transform.DORotate(axis, 10, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
+			transform.DORotate(axis, 10, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
 		}
 	}
 }

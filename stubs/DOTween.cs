@@ -8,7 +8,7 @@ using UnityEngine.UI;
 namespace DG.Tweening {
 	public enum Ease { Linear, InSine, OutSine, Flash }
 	public enum LoopType { Restart, Incremental }
-	public enum RotateMode { FastBeyond360 }
+	public enum RotateMode { LocalAxisAdd }
 
 	public class Tween {
 		internal float duration, elapsed;

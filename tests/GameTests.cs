@@ -114,7 +114,7 @@ public class GameTests {
 		Run("wait 0.1");
 		Assert.InRange(ghost.transform.position.z, 0, 1);
 		Run("wait 8");
-		Assert.InRange(Ship.transform.position.z - ghost.transform.position.z, 69, 71);
+		Assert.InRange(Ship.transform.position.z - ghost.transform.position.z, 69.9, 70.1);
 		Assert.True(ghost.streamEffect.isPlaying);
 		Assert.True(ghost.GetComponent<AudioSource>().isPlaying);
 	}
