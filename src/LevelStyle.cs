@@ -77,8 +77,8 @@ public class LevelStyle : MonoBehaviour {
     }
 
 	static void ApplyColor(MeshRenderer meshRenderer, Color color) {
-		var col = new Material(meshRenderer.material);
-		col.SetColor("_TintColor", color);
-		meshRenderer.material = col;
+		var copy = new Material(meshRenderer.material);
+		copy.SetColor("_TintColor", color);
+		meshRenderer.material = copy;
 	}
 }
